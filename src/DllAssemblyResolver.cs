@@ -44,11 +44,12 @@ namespace HmMarkdownSimpleServer
                 else
                 {
                     // The fallback probes the simple name without an extension, which File.Exists
-                    // resolves against the current working directory.
+                    // resolves against the current working directory; the found file is loaded by its
+                    // full path.
                     path0 = targetName.Name;
                     if (System.IO.File.Exists(path0))
                     {
-                        return System.Reflection.Assembly.LoadFile(path0);
+                        return System.Reflection.Assembly.LoadFile(Path.GetFullPath(path0));
                     }
                 }
             }

@@ -32,6 +32,13 @@ namespace HmMarkdownSimpleServer.Tests
         }
 
         [Fact]
+        public void LoadsBareNameFromWorkingDirectory()
+        {
+            var path = Save("Bare", "Bare");
+            Assert.Equal(path, Assembly.Load("Bare").Location);
+        }
+
+        [Fact]
         public void MissingOrBadFileEndsInFileNotFound()
         {
             File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "Garbage.dll"), "not an assembly");
