@@ -31,7 +31,6 @@ namespace HmMarkdownSimpleServer
         {
             try
             {
-                var requestingAssemblyName = args.RequestingAssembly;
                 // Parsing the display name keeps only the simple name, so for "Markdig, Version=…,
                 // PublicKeyToken=…" the first probe looks for Markdig.dll.
                 var targetName = new System.Reflection.AssemblyName(args.Name);
